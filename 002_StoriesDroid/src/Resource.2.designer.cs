@@ -1,6 +1,5 @@
 namespace Stories.Droid
 {
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.1.0.5")]
 	public partial class Resource
 	{
 		public partial class Style
