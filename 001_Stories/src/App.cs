@@ -2,6 +2,9 @@ using System;
 
 using Xamarin.Forms;
 
+[assembly: ExportFont("fa-solid-900.ttf", Alias = "FA-S")]
+[assembly: ExportFont("NotoSansArabic_500Medium.ttf", Alias = "Medium")]
+
 namespace Stories
 {
     public class App : Application

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
 using Android.App;
 using Stories;
@@ -57,17 +58,20 @@ public class JobTests
     {
         Storypage page = OpenStory();
         var next = page.FindByName<View>("btnNextPic");
+        Assert.DoesNotContain("missing", Phone.Print(page, new List<View>()));
         for (int i = 2; i <= 15; i++)
         {
             Tap(next);
             Assert.Equal("pic_" + i + ".jpg", Picture(page));
             Assert.Equal(@"16\" + i, Counter(page));
+            Assert.DoesNotContain("missing", Phone.Print(page, new List<View>()));
         }
         Tap(next);
         Assert.Equal(@"16\16", Counter(page));
         Assert.True(Shows(page, "grdFinal"));
         Assert.False(Shows(page, "picture"));
         Assert.False(Shows(page, "btnNextPic"));
+        Assert.DoesNotContain("missing", Phone.Print(page, new List<View>()));
     }
 
     [Fact]
@@ -125,5 +129,16 @@ public class JobTests
         Tap(Tappables()[0]);
         activity.OnBackPressed();
         Assert.True(activity.IsFinishing);
+    }
+
+    [Fact]
+    public void Fonts_EmbeddedUnderTheAliasesThePageNames()
+    {
+        Assembly assembly = typeof(Storypage).Assembly;
+        foreach (string alias in new[] { "FA-S", "Medium" })
+        {
+            var font = Assert.Single(assembly.GetCustomAttributes<ExportFontAttribute>(), f => f.Alias == alias);
+            Assert.Contains(assembly.GetManifestResourceNames(), name => name.EndsWith(font.FontFileName));
+        }
     }
 }
