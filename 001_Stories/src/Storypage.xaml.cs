@@ -66,6 +66,7 @@ namespace Stories
                 {
                     Frame frm = (Frame)sender;
                     frm.IsEnabled = false;
+                    btnNextPic.IsEnabled = false;
                     frm.Opacity = frmOpacity_disabled;
                     grdFinal.IsVisible = false;
                     i--;
@@ -78,6 +79,7 @@ namespace Stories
                 {
                     Frame frm = (Frame)sender;
                     frm.IsEnabled = false;
+                    btnNextPic.IsEnabled = false;
                     frm.Opacity = frmOpacity_disabled;
 
                     await picture.FadeTo(0.5, transitionTime, Easing.Linear);
@@ -92,6 +94,7 @@ namespace Stories
                 await DisplayAlert("Error - PreviousPicture_Handler", ex.Message, "Close");
                 Frame frm = (Frame)sender;
                 frm.IsEnabled = true;
+                btnNextPic.IsEnabled = true;
                 frm.Opacity = frmOpacity_enabled;
             }
         }
@@ -107,6 +110,7 @@ namespace Stories
                 {
                     Frame frm = (Frame)sender;
                     frm.IsEnabled = false;
+                    btnPrevPic.IsEnabled = false;
                     frm.Opacity = frmOpacity_disabled;
 
                     await picture.FadeTo(0.5, transitionTime, Easing.Linear);
@@ -119,6 +123,7 @@ namespace Stories
                 {
                     Frame frm = (Frame)sender;
                     frm.IsEnabled = false;
+                    btnPrevPic.IsEnabled = false;
                     frm.Opacity = frmOpacity_disabled;
 
                     // Fades to half before hiding, but never back to 1 here; the Prev path from 16
@@ -135,6 +140,7 @@ namespace Stories
                 await DisplayAlert("Error - NextPicture_Handler", ex.Message, "Close");
                 Frame frm = (Frame)sender;
                 frm.IsEnabled = true;
+                btnPrevPic.IsEnabled = true;
                 frm.Opacity = frmOpacity_enabled;
             }
         }
@@ -142,7 +148,7 @@ namespace Stories
 
         /// <summary>
         /// Called after every page change to sync button visibility and counter, then re-enable the
-        /// tapped frame.
+        /// Prev and Next frames.
         /// </summary>
         private async void ShowHideButton_Handler(Frame sender)
         {
@@ -170,10 +176,12 @@ namespace Stories
                 // XAML text "16\1".
                 lblCounter.Text = "16" + @"\" + i;
 
-                // Short pause before the tapped frame accepts taps again, so quick repeated taps
+                // Short pause before the frames accept taps again, so quick repeated taps
                 // do not skip pages.
                 await System.Threading.Tasks.Task.Delay(100);
                 sender.IsEnabled = true;
+                btnPrevPic.IsEnabled = true;
+                btnNextPic.IsEnabled = true;
                 sender.Opacity = frmOpacity_enabled;
             }
             catch (Exception ex)
