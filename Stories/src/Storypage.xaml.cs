@@ -17,7 +17,7 @@ namespace Stories
         /// Current position: 1 to 15 are pictures pic_1.jpg to pic_15.jpg, 16 is the final screen
         /// with no picture.
         /// </summary>
-        private int i = 1;
+        private int currentPage = 1;
         private double frmOpacity_disabled = 0.3;
         private double frmOpacity_enabled = 0.5;
 
@@ -62,20 +62,20 @@ namespace Stories
             {
                 // From the final screen the picture was hidden, not faded out, so it is shown
                 // again and only faded in.
-                if (i == 16)
+                if (currentPage == 16)
                 {
                     Frame frm = (Frame)sender;
                     frm.IsEnabled = false;
                     btnNextPic.IsEnabled = false;
                     frm.Opacity = frmOpacity_disabled;
                     grdFinal.IsVisible = false;
-                    i--;
-                    picture.Source = ImageSource.FromFile("pic_" + i + ".jpg");
+                    currentPage--;
+                    picture.Source = ImageSource.FromFile("pic_" + currentPage + ".jpg");
                     picture.IsVisible = true;
                     await picture.FadeTo(1, transitionTime, Easing.Linear);
                     ShowHideButton_Handler(frm);
                 }
-                else if (i > 1)
+                else if (currentPage > 1)
                 {
                     Frame frm = (Frame)sender;
                     frm.IsEnabled = false;
@@ -83,8 +83,8 @@ namespace Stories
                     frm.Opacity = frmOpacity_disabled;
 
                     await picture.FadeTo(0.5, transitionTime, Easing.Linear);
-                    i--;
-                    picture.Source = ImageSource.FromFile("pic_" + i + ".jpg");
+                    currentPage--;
+                    picture.Source = ImageSource.FromFile("pic_" + currentPage + ".jpg");
                     await picture.FadeTo(1, transitionTime, Easing.Linear);
                     ShowHideButton_Handler(frm);
                 }
@@ -106,7 +106,7 @@ namespace Stories
             {
                 // Pages 1 to 14 move to the next picture; page 15 moves to the final screen
                 // instead.
-                if (i < 15)
+                if (currentPage < 15)
                 {
                     Frame frm = (Frame)sender;
                     frm.IsEnabled = false;
@@ -114,12 +114,12 @@ namespace Stories
                     frm.Opacity = frmOpacity_disabled;
 
                     await picture.FadeTo(0.5, transitionTime, Easing.Linear);
-                    i++;
-                    picture.Source = ImageSource.FromFile("pic_" + i + ".jpg");
+                    currentPage++;
+                    picture.Source = ImageSource.FromFile("pic_" + currentPage + ".jpg");
                     await picture.FadeTo(1, transitionTime, Easing.Linear);
                     ShowHideButton_Handler(frm);
                 }
-                else if (i == 15)
+                else if (currentPage == 15)
                 {
                     Frame frm = (Frame)sender;
                     frm.IsEnabled = false;
@@ -129,7 +129,7 @@ namespace Stories
                     // Fades to half before hiding, but never back to 1 here; the Prev path from 16
                     // restores opacity with its own fade.
                     await picture.FadeTo(0.5, transitionTime, Easing.Linear);
-                    i++;
+                    currentPage++;
                     picture.IsVisible = false;
                     grdFinal.IsVisible = true;
                     ShowHideButton_Handler(frm);
@@ -154,7 +154,7 @@ namespace Stories
         {
             try
             {
-                if (i > 1)
+                if (currentPage > 1)
                 {
                     btnPrevPic.IsVisible = true;
                 }
@@ -163,7 +163,7 @@ namespace Stories
                     btnPrevPic.IsVisible = false;
                 }
 
-                if (i < 16)
+                if (currentPage < 16)
                 {
                     btnNextPic.IsVisible = true;
                 }
@@ -174,7 +174,7 @@ namespace Stories
 
                 // Counter reads total then current, e.g. "16\3" on page 3, and matches the initial
                 // XAML text "16\1".
-                lblCounter.Text = "16" + @"\" + i;
+                lblCounter.Text = "16" + @"\" + currentPage;
 
                 // Short pause before the frames accept taps again, so quick repeated taps
                 // do not skip pages.
